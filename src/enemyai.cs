@@ -7,7 +7,7 @@ public class enemyai : MonoBehaviour {
 	public Transform mytransform;
 
 	
-	void awake () {
+	void Awake () {
 	
 		mytransform = transform;
 
