@@ -65,7 +65,6 @@ namespace UnityEngine {
 	public static class Time {
 		internal static double clock, sinceLoad;
 		public static float deltaTime, timeScale = 1;
-		public static float time { get { return (float)clock; } }
 		public static float timeSinceLevelLoad { get { return (float)sinceLoad; } }
 	}
 	public static class PlayerPrefs {

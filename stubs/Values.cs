@@ -50,7 +50,7 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public enum Space { World, Self }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Ended, Canceled }
 	public enum KeyCode { Escape }
 	public struct Touch {
 		public Vector2 position;
