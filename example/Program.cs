@@ -24,22 +24,19 @@ public static class Program {
 		for (string line; (line = input.ReadLine()) != null;) {
 			var words = line.Trim().Split(' ', 2);
 			var arg = words.Length > 1 ? words[1] : "";
-			string[] pref = arg.Split(' ');
-			float seconds = 0;
-			int value = 0;
-			KeyCode key;
+			var pref = arg.Split(' ');
 			if (words[0] == "level" && arg != "") {
 				Host.Load(arg);
 				Host.Frame(Step);
-			} else if (words[0] == "wait" && float.TryParse(arg, out seconds)) {
+			} else if (words[0] == "wait" && float.TryParse(arg, out var seconds)) {
 				for (int i = 0; i < Math.Round(seconds / Step); i++) Host.Frame(Step);
 			} else if (words[0] == "touch" && arg != "") {
 				Touch(arg);
 			} else if (words[0] == "hit" && arg != "") {
 				Hit(arg);
-			} else if (words[0] == "pref" && pref.Length == 2 && int.TryParse(pref[1], out value)) {
+			} else if (words[0] == "pref" && pref.Length == 2 && int.TryParse(pref[1], out var value)) {
 				PlayerPrefs.SetInt(pref[0], value);
-			} else if (words[0] == "key" && Enum.TryParse(arg, out key)) {
+			} else if (words[0] == "key" && Enum.TryParse(arg, out KeyCode key)) {
 				Host.Keys.Add(key);
 				Host.Frame(Step);
 				Host.Keys.Clear();
