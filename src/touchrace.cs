@@ -76,7 +76,7 @@ public GameObject pause,ads,unpause;
 		}else{
 			PlayerPrefs.SetString("GameOver","TimesUp");
 			timeRemaining.text = "0";
-			CancelInvoke();
+			CancelInvoke("timeClock");
 		}
 	}
 	void loopy(){

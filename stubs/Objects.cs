@@ -86,6 +86,7 @@ namespace UnityEngine {
 			timers.Add(new Timer { name = methodName, at = Time.clock + time, repeat = repeatRate });
 		}
 		public void CancelInvoke() { timers.RemoveAll(t => t.routine == null); }
+		public void CancelInvoke(string methodName) { timers.RemoveAll(t => t.routine == null && t.name == methodName); }
 		public void StartCoroutine(string methodName) {
 			var t = new Timer { name = methodName, routine = (IEnumerator)Host.Call(this, methodName) };
 			timers.Add(t);

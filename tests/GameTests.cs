@@ -84,6 +84,8 @@ public class GameTests {
 		Assert.Equal(new[] { "13", "2", "$ 13" }, new[] { "TotalEarning", "headshotsText", "totalText" }.Select(k => Last(o, k)));
 		Assert.Equal(new[] { "", "$ 3" }, All(o, "earnings"));
 		Assert.True(o.IndexOf("[animation] earningsLabel") > o.IndexOf("earnings \"\""));
+		o = Run(Play + "pref GamePlayScore 9000; " + Win + "wait 99; show; wait 1; show");
+		Assert.NotEqual(All(o, "earnings")[0], Last(o, "earnings"));
 	}
 
 	[Fact]
