@@ -19,8 +19,7 @@ public GameObject pause,ads,unpause;
 	public Transform pauseDialog,pausebutton,loading;
 	// Use this for initialization
 	void Start () {
-		// -1 keeps the screen from dimming while playing.
-		Screen.sleepTimeout=-1;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 		if(Application.loadedLevelName!="Main Menu"){
 		PlayerPrefs.SetFloat("health",5);
 		PlayerPrefs.SetInt("GamePlayScore",0);
