@@ -186,7 +186,7 @@ public GameObject pause,ads,unpause;
 						PlayerPrefs.SetInt ("TotalEarning", PlayerPrefs.GetInt ("TotalEarning") + PlayerPrefs.GetInt ("GamePlayScore"));
 						_GameOverUI.transform.GetChild (4).GetChild (1).GetComponent<TextMesh> ().text = PlayerPrefs.GetInt ("headshots").ToString ();
 						_GameOverUI.transform.GetChild (4).GetChild (2).GetComponent<TextMesh> ().text = "$ " + PlayerPrefs.GetInt ("TotalEarning").ToString ();
-						InvokeRepeating ("scoreloopy", 1f, 5e-05f);
+						InvokeRepeating ("scoreloopy", 1f, 0.00005f);
 				}
 		}else{
 			if (Input.GetKey(KeyCode.Escape)) { 
